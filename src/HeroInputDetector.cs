@@ -123,7 +123,7 @@ public class HeroInputDetector : MonoBehaviour
 		AreaGamepadUpBtnReal = new Rect(0, height , AreaGamepadDownBtnReal.width, height * 2);
 		AreaGamepadFireBtnReal = new Rect(AreaGamepadDownBtnReal.width + _tapSmartMinRadius * 0.5f, 0, Screen.width - AreaGamepadDownBtnReal.width, _screenHeight - _areaPauseBtn.height);
         // The listener is added on every Init call, so calling Init twice subscribes twice.
-        Messenger.AddListener<bool>(GameEvent.Session.SetEnabledInputOfHero, SetActiveControlHero);
+        Messenger.AddListener<bool>(GameEvents.SetEnabledInputOfHero, SetActiveControlHero);
 	}		
 
 
@@ -216,7 +216,7 @@ public class HeroInputDetector : MonoBehaviour
 						Move(UpDirection);
 						_lastSmartPos = _touch.position;
 						_isFirstSmartTap = false;
-						Messenger.Broadcast(GameEvent.Hero.PressSmartUp, _anchorSmartUp);
+						Messenger.Broadcast(GameEvents.PressSmartUp, _anchorSmartUp);
 					}
 					else if (_areaSmartDown.Contains(_touch.position))
 					{
@@ -224,7 +224,7 @@ public class HeroInputDetector : MonoBehaviour
 						Move(DownDirection);
 						_lastSmartPos = _touch.position;
 						_isFirstSmartTap = false;
-						Messenger.Broadcast(GameEvent.Hero.PressSmartDown, _anchorSmartDown);
+						Messenger.Broadcast(GameEvents.PressSmartDown, _anchorSmartDown);
 					}
 					else
 					{
@@ -234,19 +234,19 @@ public class HeroInputDetector : MonoBehaviour
 							Move(DownDirection);
 							// The reported anchor is the tap height shifted by one tap radius
 							// toward the direction of travel, then normalized to screen height.
-							Messenger.Broadcast(GameEvent.Hero.PressSmartDown, (_touch.position.y + _tapSmartMinRadius) / _screenHeight);
+							Messenger.Broadcast(GameEvents.PressSmartDown, (_touch.position.y + _tapSmartMinRadius) / _screenHeight);
 						}
 						else
 						{
 							Move(UpDirection);
-							Messenger.Broadcast(GameEvent.Hero.PressSmartUp, (_touch.position.y - _tapSmartMinRadius) / _screenHeight);
+							Messenger.Broadcast(GameEvents.PressSmartUp, (_touch.position.y - _tapSmartMinRadius) / _screenHeight);
 						}
 					}
 				}
 				else if (_areaFireBtn.Contains(_touch.position))
 				{
 					Fire();
-                    Messenger.Broadcast(GameEvent.Hero.PressFire);
+                    Messenger.Broadcast(GameEvents.PressFire);
 				}
 			}
 		}
@@ -262,17 +262,17 @@ public class HeroInputDetector : MonoBehaviour
 				if (AreaGamepadDownBtnReal.Contains(_touch.position))
 				{
 					Move(DownDirection);
-					Messenger.Broadcast(GameEvent.Hero.PressDown);
+					Messenger.Broadcast(GameEvents.PressDown);
 				}
 				else if (AreaGamepadUpBtnReal.Contains(_touch.position))
 				{
 					Move(UpDirection);
-					Messenger.Broadcast(GameEvent.Hero.PressUp);
+					Messenger.Broadcast(GameEvents.PressUp);
 				}
 				else if (AreaGamepadFireBtnReal.Contains(_touch.position))
 				{
 					Fire();
-					Messenger.Broadcast(GameEvent.Hero.PressFire);
+					Messenger.Broadcast(GameEvents.PressFire);
 				}
 			}
 		}
@@ -289,17 +289,17 @@ public class HeroInputDetector : MonoBehaviour
 				if (_areaDownBtn.Contains(_touch.position))
 				{
 					Move(DownDirection);
-					Messenger.Broadcast(GameEvent.Hero.PressDown);
+					Messenger.Broadcast(GameEvents.PressDown);
 				}
 				else if (_areaUpBtn.Contains(_touch.position))
 				{
 					Move(UpDirection);
-					Messenger.Broadcast(GameEvent.Hero.PressUp);
+					Messenger.Broadcast(GameEvents.PressUp);
 				}
 				else if (_areaFireBtn.Contains(_touch.position))
 				{
 					Fire();
-					Messenger.Broadcast(GameEvent.Hero.PressFire);
+					Messenger.Broadcast(GameEvents.PressFire);
 				}
 			}
 		}
@@ -318,7 +318,7 @@ public class HeroInputDetector : MonoBehaviour
 			{
 				_touchPos.x = _touch.position.x;
 				_touchPos.y = _touch.position.y;
-				Messenger.Broadcast<Vector3>(GameEvent.Hero.OnMoveFollowTouch, _touchPos);
+				Messenger.Broadcast<Vector3>(GameEvents.OnMoveFollowTouch, _touchPos);
 			}
 			else if (_touch.phase == TouchPhase.Began && _areaFollowTouchFire.Contains(_touch.position))
 			{
@@ -418,7 +418,7 @@ public class HeroInputDetector : MonoBehaviour
 
 	void Fire()
 	{
-		Messenger.Broadcast(GameEvent.Hero.OnHitFire);
+		Messenger.Broadcast(GameEvents.OnHitFire);
 	}
 
 	/// <summary>
@@ -427,6 +427,6 @@ public class HeroInputDetector : MonoBehaviour
 	void Move(int directionX)
 	{
         AudioManager.Instance.Sounds.Turning.Play();
-        Messenger.Broadcast(GameEvent.Hero.OnHitMove, directionX);
+        Messenger.Broadcast(GameEvents.OnHitMove, directionX);
 	}
 }

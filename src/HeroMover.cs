@@ -43,8 +43,8 @@ public class HeroMover : MonoBehaviour
 	{
 		_hero = hero;
         _inputDetector.Init();
-		Messenger.AddListener<int>(GameEvent.Hero.OnHitMove, OnMove);
-		Messenger.AddListener<Vector3>(GameEvent.Hero.OnMoveFollowTouch, OnMoveFollowTouch);
+		Messenger.AddListener<int>(GameEvents.OnHitMove, OnMove);
+		Messenger.AddListener<Vector3>(GameEvents.OnMoveFollowTouch, OnMoveFollowTouch);
         gameObject.SetActive(false);
 	}
 

@@ -81,7 +81,7 @@ public class HeroShield : MonoBehaviour
 		}
 		_isFinishing = true;
 		ShieldView.SetActive(false);
-		Messenger.Broadcast(GameEvent.Session.ShakeCamera, TimeExplosion);
+		Messenger.Broadcast(GameEvents.ShakeCamera, TimeExplosion);
         AudioManager.Instance.Sounds.ShieldEnd.Play();
 		// The explosion collider moves to where the shield view was, then stays on for
 		// TimeExplosion.
@@ -91,7 +91,7 @@ public class HeroShield : MonoBehaviour
 		_animator.SetTrigger(Explosion);
 		yield return new WaitForSeconds(TimeExplosion);
 		Setup();
-		Messenger.Broadcast(GameEvent.Hero.ShieldFinish);
+		Messenger.Broadcast(GameEvents.OnShieldFinish);
 	}
 
 	private void OnTriggerEnter(Collider otherCollider)

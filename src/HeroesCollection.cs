@@ -26,8 +26,8 @@ public class HeroesCollection : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		Messenger.AddListener<int>(ShopEvent.Shop.ItemPicked, OnHeroPicked);
-		Messenger.AddListener<int>(GameEvent.Shop.HeroSelect, OnHeroPicked);
+		Messenger.AddListener<int>(ShopEvents.ItemPickedAndPlay, OnHeroPicked);
+		Messenger.AddListener<int>(GameEvents.HeroSelect, OnHeroPicked);
 		_tableHeroes = new GameObject[PrefabHeroes.Length];
 		for (int i = 0; i < PrefabHeroes.Length; i++)
 		{

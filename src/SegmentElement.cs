@@ -37,7 +37,7 @@ public class SegmentElement : MonoBehaviour {
     /// the "World" scene.
     /// </summary>
     void Start() {
-        GameEditorController.TypeWorld = GameEditorController.WorldType.Segment;
+        GameEditorController.TypeWorld = GameEditorController.TypeWorldForLoadSegments.Editor;
         HierarchyController editor = new HierarchyController();
         GameEditorController.CurrentSegment = editor.GetSegmentData();
 

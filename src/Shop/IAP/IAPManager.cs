@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Shop;
+using ItemInfo = Shop.Shop.ItemInfo;
 
 namespace Shop.IAP
 {

@@ -1,0 +1,7 @@
+/// <summary>
+/// A pool that fills itself when Pools initialises it.
+/// </summary>
+public interface IInitCorotin
+{
+    void Init();
+}

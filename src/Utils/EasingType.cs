@@ -1,0 +1,11 @@
+namespace Utils
+{
+    public enum EasingType
+    {
+        Linear,
+        Sine,
+        Quadratic,
+        Cubic,
+        Quintic
+    }
+}
