@@ -289,7 +289,7 @@ namespace Shop
             // analytics again or save twice.
             if (_saveData.isHeroBoughtAt(model.ID)) return;
             var iapID = GetItemInfo(model.ID).IapID;
-            iapID.Substring(0, iapID.IndexOf("_madaces"));
+            iapID = iapID.Substring(0, iapID.IndexOf("_madaces"));
 
             GameAnalyticsSDK.GameAnalytics.NewBusinessEvent("USD", 99, "hero", iapID, "shop");
             var dict = new Dictionary<string, string>();

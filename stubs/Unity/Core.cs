@@ -300,6 +300,19 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponents<T>()
+        {
+            var found = new List<T>();
+            foreach (var component in Components)
+            {
+                if (component is T)
+                {
+                    found.Add((T)(object)component);
+                }
+            }
+            return found.ToArray();
+        }
+
         public Component GetComponent(Type type)
         {
             foreach (var component in Components)

@@ -157,6 +157,32 @@ namespace UnityEngine
             Input.multiTouchEnabled = true;
         }
 
+        /// <summary>
+        /// The scene object at a path of names from a root object down, joined by '/'; inactive
+        /// ones included.
+        /// </summary>
+        public static GameObject Find(string path)
+        {
+            var names = path.Split('/');
+            foreach (var go in _objects.ToArray())
+            {
+                if (go.name != names[0] || go.transform.parent != null || !go.InScene)
+                {
+                    continue;
+                }
+                var found = go.transform;
+                for (int i = 1; i < names.Length && found != null; i++)
+                {
+                    found = found.Find(names[i]);
+                }
+                if (found != null)
+                {
+                    return found.gameObject;
+                }
+            }
+            return null;
+        }
+
         public static List<T> ActiveComponents<T>()
         {
             var found = new List<T>();
