@@ -1,8 +1,11 @@
 // Stand-in for the Google Play billing plugin: billing is always supported, every product has the
-// same price, and a purchase goes unpaid unless a test switches GoogleIAB.PaidForTests on.
+// same price, and a purchase goes unpaid unless a test switches GoogleIAB.PaidForTests on. The
+// store's purchases are kept in a file in the device's data folder.
 // Answers come back through GoogleIABManager's events, as in the real event-driven flow.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace Prime31
@@ -34,7 +37,16 @@ namespace Prime31
         /// </summary>
         public static bool PaidForTests;
 
-        private static List<GooglePurchase> _purchases = new List<GooglePurchase>();
+        private static string PurchasesFile
+        {
+            get { return Path.Combine(Application.persistentDataPath, "GooglePlayPurchases.txt"); }
+        }
+
+        private static List<GooglePurchase> Purchases()
+        {
+            var ids = File.Exists(PurchasesFile) ? File.ReadAllLines(PurchasesFile) : new string[0];
+            return ids.Select(id => new GooglePurchase { productId = id }).ToList();
+        }
 
         public static void init(string publicKey)
         {
@@ -55,7 +67,7 @@ namespace Prime31
                 info.priceCurrencyCode = PriceCurrencyCode;
                 products.Add(info);
             }
-            GoogleIABManager.OnQueryInventorySucceeded(new List<GooglePurchase>(_purchases), products);
+            GoogleIABManager.OnQueryInventorySucceeded(Purchases(), products);
         }
 
         public static void purchaseProduct(string sku)
@@ -68,7 +80,8 @@ namespace Prime31
             }
             var purchase = new GooglePurchase();
             purchase.productId = sku;
-            _purchases.Add(purchase);
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.AppendAllLines(PurchasesFile, new[] { sku });
             Debug.Log(string.Format("GoogleIAB: purchase of {0} paid", sku));
             GoogleIABManager.OnPurchaseSucceeded(purchase);
         }

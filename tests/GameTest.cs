@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Prime31;
+using Shop.IAP;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The game and the engine stand-in keep static state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the example does (its scene, its driver) for each test, as a fresh launch
+/// of the app would, and offers the few steps that many tests take.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected Driver Game;
+
+    protected Scene Scene
+    {
+        get { return Game.Scene; }
+    }
+
+    protected SaveData Save
+    {
+        get { return SaveDataFile.Instance.Data; }
+    }
+
+    /// <summary>
+    /// A new launch, as in a new process: the services' static events lose the listeners of an
+    /// earlier launch in this process, the ad network forgets its loaded ads and the billing
+    /// manager makes its controller anew; then the game starts and runs until its first shop is
+    /// open.
+    /// </summary>
+    protected Driver Launch(string dataDir = null, string segmentFile = null)
+    {
+        const BindingFlags statics = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+        // IAPManager first: its static constructor, run on first use, subscribes a controller of its own.
+        foreach (var type in new[] { typeof(IAPManager), typeof(GoogleIABManager), typeof(ADManager), typeof(CZShareMonoBehaviour) })
+        {
+            foreach (var field in type.GetFields(statics).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                field.SetValue(null, null);
+            }
+        }
+        typeof(ADManager).GetField("_loaded", statics).SetValue(null, new bool[2]);
+        var controller = new AndroidIAPController();
+        typeof(IAPManager).GetField("_delegate", statics).SetValue(null, controller);
+        controller.OnPurchaseEnded += (Action<PurchaseStatus>)Delegate.CreateDelegate(typeof(Action<PurchaseStatus>), typeof(IAPManager).GetMethod("PurchaseHandler", statics));
+        controller.OnStartRestoring += (Action)Delegate.CreateDelegate(typeof(Action), typeof(IAPManager).GetMethod("NotifyOnStartRestoring", statics));
+        Game = new Driver(dataDir, segmentFile);
+        Game.Wait(3f);
+        return Game;
+    }
+
+    /// <summary>Plays the shop's selected hero and, on the very first attempt, takes the swipe control.</summary>
+    protected void StartRound()
+    {
+        Game.Click("Shop/ShopUI", "PlayButtonPressed");
+        Game.Wait(1f);
+        if (Game.Find("Screens/SelectControlScreen").activeInHierarchy)
+        {
+            Game.Click("Screens/SelectControlScreen", "OnSelectControl", "0");
+        }
+        Game.Wait(0.5f);
+    }
+
+    /// <summary>The texts of the active Text components under the object at path.</summary>
+    protected string Texts(string path)
+    {
+        return string.Join(" | ", Game.Find(path).GetComponentsInChildren<Text>().Where(t => t.enabled).Select(t => t.text));
+    }
+
+    protected bool IsOpen(string path)
+    {
+        return Game.Find(path).activeInHierarchy;
+    }
+
+    public void Dispose()
+    {
+        GoogleIAB.PaidForTests = false;
+        EngineHost.Reset();
+    }
+}
