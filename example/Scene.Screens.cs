@@ -55,6 +55,9 @@ public partial class Scene
         Screens = Add<ScreensUI>(ui);
         Screens.ShopLifeCycle = Add<LifeCycleContainer>(Ui("ShopLifeCycle", null, 1280f, 720f));
 
+        // The frame-rate readout sits on the screens' UI, whichever screen is open.
+        ScreenLabel<FPS>("FPS", ui);
+
         var loading = NewScreen<LoadingScreen>(ui, ScreensUI.LoadingScreen, true);
         loading.tittleImg = Add<Image>(Ui("Tittle", loading.gameObject, 1363f, 768f));
         loading.loading = Add<LoadingEffect>(Ui("LoadingEffect", loading.gameObject, 64f, 64f)).gameObject;

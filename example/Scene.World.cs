@@ -159,6 +159,8 @@ public partial class Scene
         Set(FollowerCamera, "_heroBodyTransform", bodyGo.transform);
         Set(mover, "_cameraMain", camera);
         Add<ParticleSystem>(Go("BackParticles", cameraGo));
+        // The camera's image effect: a horizontal blur pass at half the screen's size.
+        Add<Colorful.GaussianBlurHorizontal>(cameraGo).Downscaling = 2f;
 
         Set(World, "_baseDataLevel", Level);
         Set(World, "_pools", Add<Pools>(pools));

@@ -23,6 +23,7 @@ public class HudScreen : GameScreen
     public void OnPause()
     {
         AudioManager.Instance.Sounds.Hero.OnPauseGame(true);
+        Time.timeScale = 0;
         // The HUD is closed first so that the settings screen can return to it later.
         Close(false);
         // Music is muted at once (the second argument is 0) when pausing, but with 1 when the HUD

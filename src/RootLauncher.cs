@@ -122,6 +122,7 @@ public class RootLauncher : MonoBehaviour
         SimpleSingelton<StatisticDataFile>.Instance.Data.CreateSession();
         {
             SimpleSingelton<SaveDataFile>.Instance.Save();
+            SimpleSingelton<StatisticDataFile>.Instance.Save();
         }
 
         _audio.Init();

@@ -34,7 +34,7 @@ public abstract class GameTest : IDisposable
     /// manager makes its controller anew; then the game starts and runs until its first shop is
     /// open.
     /// </summary>
-    protected Driver Launch(string dataDir = null, string segmentFile = null)
+    protected Driver Launch(string dataDir = null, string segmentFile = null, bool online = true)
     {
         const BindingFlags statics = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
         // IAPManager first: its static constructor, run on first use, subscribes a controller of its own.
@@ -51,6 +51,7 @@ public abstract class GameTest : IDisposable
         controller.OnPurchaseEnded += (Action<PurchaseStatus>)Delegate.CreateDelegate(typeof(Action<PurchaseStatus>), typeof(IAPManager).GetMethod("PurchaseHandler", statics));
         controller.OnStartRestoring += (Action)Delegate.CreateDelegate(typeof(Action), typeof(IAPManager).GetMethod("NotifyOnStartRestoring", statics));
         Game = new Driver(dataDir, segmentFile);
+        Game.Net(online);
         Game.Wait(3f);
         return Game;
     }
