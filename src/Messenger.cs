@@ -10,13 +10,35 @@ public static class Messenger
 {
     private static Dictionary<string, Delegate> _events = new Dictionary<string, Delegate>();
 
-    public static void AddListener(string eventType, Action handler) { Add(eventType, handler); }
-    public static void AddListener<T>(string eventType, Action<T> handler) { Add(eventType, handler); }
-    public static void AddListener<T, U>(string eventType, Action<T, U> handler) { Add(eventType, handler); }
+    public static void AddListener(string eventType, Action handler)
+    {
+        Add(eventType, handler);
+    }
 
-    public static void RemoveListener(string eventType, Action handler) { Remove(eventType, handler); }
-    public static void RemoveListener<T>(string eventType, Action<T> handler) { Remove(eventType, handler); }
-    public static void RemoveListener<T, U>(string eventType, Action<T, U> handler) { Remove(eventType, handler); }
+    public static void AddListener<T>(string eventType, Action<T> handler)
+    {
+        Add(eventType, handler);
+    }
+
+    public static void AddListener<T, U>(string eventType, Action<T, U> handler)
+    {
+        Add(eventType, handler);
+    }
+
+    public static void RemoveListener(string eventType, Action handler)
+    {
+        Remove(eventType, handler);
+    }
+
+    public static void RemoveListener<T>(string eventType, Action<T> handler)
+    {
+        Remove(eventType, handler);
+    }
+
+    public static void RemoveListener<T, U>(string eventType, Action<T, U> handler)
+    {
+        Remove(eventType, handler);
+    }
 
     public static void Broadcast(string eventType)
     {

@@ -110,11 +110,6 @@ namespace UnityEngine
                 _trueBools.Add(name);
         }
 
-        public bool GetBool(string name)
-        {
-            return _trueBools.Contains(name);
-        }
-
         public void Play(string stateName, int layer, float normalizedTime)
         {
             ChangeState(stateName);
