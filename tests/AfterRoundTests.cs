@@ -34,7 +34,7 @@ public class AfterRoundTests : GameTest
         Assert.True(IsOpen("Screens/HudScreen"));
         Assert.False(IsOpen(Retry));
         Assert.Equal(quick ? 1 : 0, Save.CountQuickStart);
-        Assert.Contains("<CountQuickStart>" + Save.CountQuickStart + "<", SavedFile());
+        Assert.Equal(Save.CountQuickStart, SavedFile().CountQuickStart);
         Assert.Equal(quick, IsOpen("World3D/Hero/HeroBody/ShieldView"));
         // The normal speed is 8 units a second, the quick start's 16.
         Assert.Equal(quick, body.position.x - x > 6f);
@@ -52,7 +52,7 @@ public class AfterRoundTests : GameTest
 
         Assert.True(Save.BestDistance > 40);
         Assert.Equal(SaveData.TypeLaunch.FirstPrize100, Save.LaunchType);
-        Assert.Contains("<LaunchType>FirstPrize100<", SavedFile());
+        Assert.Equal(SaveData.TypeLaunch.FirstPrize100, SavedFile().LaunchType);
         Assert.Equal(new[] { "GiftBtn" }, Offers());
         Assert.False(IsOpen(Retry + "/PlayBtn/RetryBtn"));
     }
@@ -151,7 +151,7 @@ public class AfterRoundTests : GameTest
         Game.Wait(1f);
 
         Assert.Equal(12 + 36, Save.Coins);
-        Assert.Contains("<Coins>48<", SavedFile());
+        Assert.Equal(48, SavedFile().Coins);
         Assert.True(IsOpen(Retry));
     }
 
@@ -164,21 +164,14 @@ public class AfterRoundTests : GameTest
         Game.Wait(1f);
         Assert.True(IsOpen("Screens/BestResultScreen/TopScore"));
 
-        var printed = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(printed);
-        try
+        string printed = Output(() =>
         {
             Game.Click("Screens/BestResultScreen", "onShare");
             Game.Wait(1f);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        });
 
         long picture = new FileInfo(Path.Combine(EngineHost.ResourcesPath, "ShareImages", "0.bytes")).Length;
-        Assert.Contains("\"I ran 23 m! Can you beat my best run?\", picture of " + picture + " bytes, link https://play.google.com/store/apps/details?id=", printed.ToString());
+        Assert.Contains("\"I ran 23 m! Can you beat my best run?\", picture of " + picture + " bytes, link https://play.google.com/store/apps/details?id=", printed);
         Assert.False(IsOpen("Screens/BestResultScreen"));
         Assert.True(IsOpen(Retry));
     }
@@ -227,7 +220,7 @@ public class AfterRoundTests : GameTest
         Spin();
         Assert.Equal(3, Save.Coins);
         Assert.Equal(SaveData.TypeLaunch.ThirdPrize80, Save.LaunchType);
-        Assert.Contains("<LaunchType>ThirdPrize80<", SavedFile());
+        Assert.Equal(SaveData.TypeLaunch.ThirdPrize80, SavedFile().LaunchType);
 
         Game.Click("Root", "CloseGravityLottery");
         Game.Wait(1f);
@@ -291,10 +284,6 @@ public class AfterRoundTests : GameTest
         Assert.Equal(text, Plain("Lottery/UI/HeroName"));
     }
 
-    private string SavedFile()
-    {
-        return File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.xml"));
-    }
 
     private static string Unit(float x, string type, string extra)
     {

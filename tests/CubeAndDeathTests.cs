@@ -169,7 +169,7 @@ public class CubeAndDeathTests : GameTest
         Assert.Equal(coins, _stat.Coin);
         Assert.Equal("Runner", _stat.NameHero);
         Assert.Equal(1, StatisticDataFile.Instance.Data.CountTotalAttempts);
-        var saved = MainSerializator.Deserialize<SaveData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.xml")));
+        var saved = SavedFile();
         Assert.Equal(Math.Max(bestBefore, _stat.Distance), saved.BestDistance);
         Assert.Equal(coins, saved.Coins);
         Assert.True(IsOpen("Screens/" + screen));

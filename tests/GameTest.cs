@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Prime31;
@@ -77,6 +78,29 @@ public abstract class GameTest : IDisposable
     protected bool IsOpen(string path)
     {
         return Game.Find(path).activeInHierarchy;
+    }
+
+    /// <summary>The save as the game wrote it to its file.</summary>
+    protected static SaveData SavedFile()
+    {
+        return MainSerializator.Deserialize<SaveData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.xml")));
+    }
+
+    /// <summary>What the game and the stand-ins print while steps run.</summary>
+    protected static string Output(Action steps)
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
     }
 
     public void Dispose()

@@ -15,11 +15,6 @@ public class SettingsAndUiTests : GameTest
 {
     private const string Help = "Screens/HudScreen/HelpContainer/";
 
-    private string SavedFile
-    {
-        get { return File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.xml")); }
-    }
-
     private Transform HeroBody
     {
         get { return Game.Find("World3D/Hero/HeroBody").transform; }
@@ -33,6 +28,9 @@ public class SettingsAndUiTests : GameTest
         Game.Key(KeyCode.Escape);
         Assert.True(IsOpen("Screens/SettingsScreen"));
         Assert.False(IsOpen("Screens/HudScreen"));
+        float paused = HeroBody.localPosition.x;
+        Game.Wait(0.5f);
+        Assert.Equal(paused, HeroBody.localPosition.x);
         Game.Click("Screens/SettingsScreen", "Close", "true");
         Assert.True(IsOpen("Screens/HudScreen"));
         Assert.False(IsOpen("Screens/SettingsScreen"));
@@ -57,7 +55,7 @@ public class SettingsAndUiTests : GameTest
         Game.Key(KeyCode.Escape);
         Game.Click("Screens/SettingsScreen", "OnControls");
         Game.Click("Screens/SelectControlScreen", "OnSelectControl", ((int)HeroInputDetector.ControlType.Tap).ToString());
-        Assert.Contains("<ControlType>Tap</ControlType>", SavedFile);
+        Assert.Equal(HeroInputDetector.ControlType.Tap, SavedFile().ControlType);
 
         Game.Click("Screens/SelectControlScreen", "OnBack");
         Game.Click("Screens/SettingsScreen", "Close", "true");
@@ -79,10 +77,10 @@ public class SettingsAndUiTests : GameTest
         Assert.Equal(2, DestroyedCubes3D.CountEnableMiniCubes);
         Assert.False(Optimization.isSpikesSheets);
         Assert.False(Game.Find("World3D/MainCamera/BackParticles").activeSelf);
-        Assert.Contains("<Quality>High</Quality>", SavedFile);
+        Assert.Equal(Optimization.QualityGraphicsLevel.High, SavedFile().Quality);
 
         Game.Click("Screens/GraphicsQualityScreen", "OnBack");
-        Assert.Contains("<Quality>Low</Quality>", SavedFile);
+        Assert.Equal(Optimization.QualityGraphicsLevel.Low, SavedFile().Quality);
     }
 
     [Fact]
@@ -95,20 +93,13 @@ public class SettingsAndUiTests : GameTest
             Game.Frame();
         }
         Assert.True(IsOpen("Screens/RetryScreen"));
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
+        string output = Output(() =>
         {
             Game.Click("Screens/RetryScreen", "onShowLeaderboard");
             Game.Click("Screens/RetryScreen", "onShowAchievments");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("SocialServices: the leaderboard opens", output.ToString());
-        Assert.Contains("SocialServices: the achievements screen opens", output.ToString());
+        });
+        Assert.Contains("SocialServices: the leaderboard opens", output);
+        Assert.Contains("SocialServices: the achievements screen opens", output);
     }
 
     [Fact]

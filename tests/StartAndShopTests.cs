@@ -82,7 +82,7 @@ public class StartAndShopTests : GameTest
         Assert.True(Game.Find("Shop/ShopUI/BuyBtn").GetComponent<Button>().interactable);
         Assert.Equal("P l a y ", Label("Shop/ShopUI/BuyBtn/Text"));
         Assert.Equal("2 / 3", Label("Shop/ShopUI/Counter"));
-        var saved = MainSerializator.Deserialize<SaveData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.xml")));
+        var saved = SavedFile();
         Assert.True(saved.isHeroBoughtAt(1));
     }
 
@@ -146,19 +146,4 @@ public class StartAndShopTests : GameTest
     }
 
     /// <summary>What the game prints while steps run.</summary>
-    private static string Output(Action steps)
-    {
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            steps();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
 }
