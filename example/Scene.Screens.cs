@@ -104,6 +104,8 @@ public partial class Scene
         help.Gamepad = pad;
         PressZone<PressSmartUp>("PressSmartUp", hudGo);
         PressZone<PressSmartDown>("PressSmartDown", hudGo);
+        PressZone<GuideHor>("GuideHor", hudGo);
+        PressZone<GuideVert>("GuideVert", hudGo);
 
         var select = NewScreen<SelectControllScreen>(ui, ScreensUI.SelectControlScreen, false);
         var controls = (HeroInputDetector.ControlType[])Enum.GetValues(typeof(HeroInputDetector.ControlType));

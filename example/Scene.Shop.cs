@@ -189,7 +189,6 @@ public partial class Scene
     private static ParticleSystem Particles(string name, GameObject parent, bool loop)
     {
         var particles = Add<ParticleSystem>(Go(name, parent));
-        particles.loop = loop;
         particles.playOnAwake = loop;
         particles.duration = 1f;
         return particles;

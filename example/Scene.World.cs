@@ -315,7 +315,6 @@ public partial class Scene
         var go = Prefab(name);
         var particles = Add<ParticleSystem>(go);
         particles.playOnAwake = false;
-        particles.loop = false;
         particles.duration = 1f;
         Add<ParticleLife>(go);
         return go;

@@ -275,7 +275,6 @@ public class Hero : MonoBehaviour
         _stat.Coin++;
         // The saved coin total goes up right away, whether or not the run finishes.
         SimpleSingelton<SaveDataFile>.Instance.Data.Coins++;
-        Messenger.Broadcast(GameEvents.OnChangeCountCoins, SimpleSingelton<SaveDataFile>.Instance.Data.Coins);
 
         AudioManager.Instance.Sounds.CoinTake.Play();
     }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The player's progress, kept by SaveDataFile. Public fields and the parameterless constructor
-/// are what XmlSerializer needs.
+/// The player's progress, kept by SaveDataFile. Public fields, read/write properties and the
+/// parameterless constructor are what XmlSerializer needs.
 /// </summary>
 public class SaveData
 {
@@ -20,7 +20,21 @@ public class SaveData
         Default
     }
 
-    public int Coins;
+    private int _coins;
+
+    /// <summary>
+    /// Every change is sent with the new total, so that the coin counters follow it.
+    /// </summary>
+    public int Coins
+    {
+        get { return _coins; }
+        set
+        {
+            _coins = value;
+            Messenger.Broadcast(GameEvents.OnChangeCountCoins, _coins);
+        }
+    }
+
     public int BestDistance;
     public int CurrentHero;
     public HeroInputDetector.ControlType ControlType;

@@ -141,8 +141,8 @@ public class SegmentMaker : MonoBehaviour
                     yield return null;
                 }
 
-                // Makes the position absolute before spawning. This writes into the info object
-                // itself.
+                // Makes the position absolute before spawning. info is a copy, so the segment's
+                // stored data keeps its relative position.
                 info.Position.x += _offsetSegmentX;
                 bool isRelax = _currentSegmentWithCard.SegmentData.Segment.Mode == 
                                SegmentInfo.ModeSegmentType.Relax;

@@ -130,7 +130,7 @@ public class Spawner : MonoBehaviour
         // Reparenting under the spawner takes the unit out of its pool's free list.
         go.transform.SetParent(transform);
 
-        // Shifts y by the current road offset. This writes into the passed info.
+        // Shifts y by the current road offset, in this method's copy of the info.
         info.Position.y += _offsetY;
         // Restart comes before SetActive, so the unit has its data when it turns on.
         unit3d.Restarting(info);

@@ -218,6 +218,9 @@ public class AfterRoundTests : GameTest
 
         Game.Click(Retry, "OpenLottery", "true");
         Spin();
+        // The surprise that the first lottery closed while it was hidden stays open this time.
+        var surprise = Game.Find("Lottery/Core/SurpriseHero").GetComponent<Animator>();
+        Assert.Equal(Animator.StringToHash("Opened"), surprise.GetCurrentAnimatorStateInfo(0).shortNameHash);
         Assert.Equal(3, Save.Coins);
         Assert.Equal(SaveData.TypeLaunch.ThirdPrize80, Save.LaunchType);
         Assert.Equal(SaveData.TypeLaunch.ThirdPrize80, SavedFile().LaunchType);

@@ -200,12 +200,18 @@ public class RunAndControlTests : GameTest
     {
         Launch();
         Play(HeroInputDetector.ControlType.SmartTap);
+        // The horizontal guide follows each press to the finger, less the tap radius on its side
+        // (the UI's origin is the screen's centre).
+        float radius = SimpleSingelton<BalanceData>.Instance.InputDetector.TapMinRadius * Screen.height;
+        var guide = Game.Find("Screens/HudScreen/GuideHor").transform;
         // Middle taps on the left third: the first in the upper half goes up.
         Game.Tap(200f, 400f);
         AssertLane(2.5f);
+        Assert.Equal(400f - radius - 360f, guide.localPosition.y, 3);
         // 100 pixels lower, more than the swipe radius against up: down.
         Game.Tap(200f, 300f);
         AssertLane(1.5f);
+        Assert.Equal(300f + radius - 360f, guide.localPosition.y, 3);
         // The same place again keeps going down.
         Game.Tap(200f, 300f);
         AssertLane(0.5f);

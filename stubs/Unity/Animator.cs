@@ -43,7 +43,7 @@ namespace UnityEngine
     /// first enters its default state if it has none, then follows the first transition whose
     /// trigger is set, using that trigger up. A trigger without a transition stays set until
     /// ResetTrigger. Deactivating the object rewinds it to the default state with its parameters
-    /// cleared.
+    /// cleared, and a trigger set while the object is inactive is lost.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -53,8 +53,6 @@ namespace UnityEngine
         private string _state;
         [NonSerialized]
         private List<string> _triggers = new List<string>();
-        [NonSerialized]
-        private List<string> _trueBools = new List<string>();
         private List<string> _transitionTriggers = new List<string>();
         private List<string> _transitionStates = new List<string>();
         private List<StateMachineBehaviour> _behaviours = new List<StateMachineBehaviour>();
@@ -94,7 +92,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            if (!_triggers.Contains(name))
+            if (gameObject.activeInHierarchy && !_triggers.Contains(name))
                 _triggers.Add(name);
         }
 
@@ -103,11 +101,9 @@ namespace UnityEngine
             _triggers.Remove(name);
         }
 
+        // No transition reads a bool.
         public void SetBool(string name, bool value)
         {
-            _trueBools.Remove(name);
-            if (value)
-                _trueBools.Add(name);
         }
 
         public void Play(string stateName, int layer, float normalizedTime)
@@ -154,7 +150,6 @@ namespace UnityEngine
                 return;
             _state = null;
             _triggers.Clear();
-            _trueBools.Clear();
         }
 
         private List<StateMachineBehaviour> Behaviours

@@ -66,11 +66,6 @@ namespace UnityEngine
             return ReferenceEquals(obj, null) || obj.IsDestroyed;
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Clone(original);
@@ -119,10 +114,6 @@ namespace UnityEngine
         private string _tag = "Untagged";
         private int _layer;
         internal bool WasActive;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -421,10 +412,6 @@ namespace UnityEngine
             return Owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return Owner.GetComponent(type);
-        }
 
         public T GetComponentInChildren<T>()
         {
@@ -451,11 +438,6 @@ namespace UnityEngine
 
         internal virtual void OnEngineDisable()
         {
-        }
-
-        internal virtual bool IsEnabledForMessages
-        {
-            get { return true; }
         }
 
         internal virtual void Activate()
@@ -503,11 +485,6 @@ namespace UnityEngine
                     OnBecameDisabled();
                 }
             }
-        }
-
-        internal override bool IsEnabledForMessages
-        {
-            get { return _enabled; }
         }
 
         internal override void Activate()
@@ -731,7 +708,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized]
         internal List<Transform> Children = new List<Transform>();
@@ -797,11 +774,6 @@ namespace UnityEngine
             return Find(childName);
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return Children.ToArray().GetEnumerator();
-        }
-
         public void SetParent(Transform newParent)
         {
             SetParent(newParent, true);
@@ -840,12 +812,6 @@ namespace UnityEngine
             set { _localPosition = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return _localRotation; }
-            set { _localRotation = value; }
-        }
-
         public Vector3 localScale
         {
             get { return _localScale; }
@@ -867,12 +833,6 @@ namespace UnityEngine
         {
             get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 localEulerAngles

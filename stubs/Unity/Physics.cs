@@ -153,6 +153,7 @@ namespace UnityEngine
             }
 
             List<Shape> shapes = new List<Shape>();
+            Dictionary<Collider, Shape> shapeOf = new Dictionary<Collider, Shape>();
             foreach (Collider collider in EngineHost.ActiveComponents<Collider>())
             {
                 Rigidbody body = collider.GetComponentInParent<Rigidbody>();
@@ -164,6 +165,7 @@ namespace UnityEngine
                     shape.Center = collider.transform.position;
                     shape.Half = collider.HalfExtents(Abs(collider.transform.lossyScale));
                     shapes.Add(shape);
+                    shapeOf[collider] = shape;
                 }
             }
 
@@ -193,11 +195,15 @@ namespace UnityEngine
             }
 
             // Messages go out after every test, so handlers that move or disable things change the next step only.
+            // An exit is sent only when both colliders are still there and have moved apart: one that was
+            // deactivated, destroyed or disabled while touching leaves without a message.
             HashSet<Pair> before = _touching;
             _touching = touching;
             foreach (Pair pair in before)
             {
-                if (!touching.Contains(pair))
+                Shape a;
+                Shape b;
+                if (!touching.Contains(pair) && shapeOf.TryGetValue(pair.A, out a) && shapeOf.TryGetValue(pair.B, out b) && !Overlap(a, b))
                 {
                     Send(pair, pair.IsTrigger ? "OnTriggerExit" : "OnCollisionExit");
                 }
