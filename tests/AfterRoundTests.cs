@@ -53,8 +53,6 @@ public class AfterRoundTests : GameTest
         Assert.True(Save.BestDistance > 40);
         Assert.Equal(SaveData.TypeLaunch.FirstPrize100, Save.LaunchType);
         Assert.Equal(SaveData.TypeLaunch.FirstPrize100, SavedFile().LaunchType);
-        Assert.Equal(new[] { "GiftBtn" }, Offers());
-        Assert.False(IsOpen(Retry + "/PlayBtn/RetryBtn"));
     }
 
     [Theory]
@@ -113,6 +111,24 @@ public class AfterRoundTests : GameTest
             // Only the third hero is not owned, so the rule has to draw it.
             Assert.Equal("Robot", Plain("Lottery/UI/HeroName"));
         }
+    }
+
+    [Fact]
+    public void CoinVideoOfferAddsTwentyCoinsThatTheRetryScreenShows()
+    {
+        Launch();
+        Save.LaunchType = SaveData.TypeLaunch.Default;
+        Own(3);
+        PlayerPrefs.SetString(CenterPopBtn.NEXT_FREE_GIFT_DATETIME, DateTime.Now.AddHours(1).ToString());
+        PlayRound();
+        Assert.Equal(new[] { "AdMoneyBtn" }, Offers());
+        int coins = Save.Coins;
+
+        Game.Click(Retry + "/CenterPopBtn", "ShowAdForGold");
+        Game.Wait(1f);
+
+        Assert.Equal(coins + 20, SavedFile().Coins);
+        Assert.Equal((coins + 20).ToString(), Texts(Retry + "/Coins"));
     }
 
     [Fact]

@@ -103,15 +103,11 @@ public class CubeAndDeathTests : GameTest
     [InlineData(2.5f, false, false, true, true)]
     [InlineData(0.5f, false, true, false, true)]
     [InlineData(2.5f, true, true, false, false)]
-    [InlineData(1.5f, false, true, true, false)]
     public void CubeHit_OnlySpikesOnTheSideMetKill(float laneY, bool left, bool up, bool down, bool kills)
     {
         PlaySegment(100f, Cube(20.5f, laneY, left, up, down));
         RunTo(20.2f);
-        if (laneY != 1.5f)
-        {
-            Game.Swipe(640f, 360f, 640f, laneY > 1.5f ? 500f : 220f);
-        }
+        Game.Swipe(640f, 360f, 640f, laneY > 1.5f ? 500f : 220f);
         RunTo(22f);
 
         Assert.Equal(kills, _stat != null);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Prime31;
 using Shop.IAP;
 using UnityEngine;
@@ -30,10 +31,10 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// A new launch, as in a new process: the services' static events lose the listeners of an
-    /// earlier launch in this process, the ad network forgets its loaded ads and the billing
-    /// manager makes its controller anew; then the game starts and runs until its first shop is
-    /// open.
+    /// A new launch, as in a new process: the services' static events lose the listeners that
+    /// earlier launches in this process added, the ad network forgets its loaded ads and
+    /// IAPManager's own static constructor runs again, so that it makes and wires its controller
+    /// as on a first use; then the game starts and runs until its first shop is open.
     /// </summary>
     protected Driver Launch(string dataDir = null, string segmentFile = null, bool online = true)
     {
@@ -47,10 +48,12 @@ public abstract class GameTest : IDisposable
             }
         }
         typeof(ADManager).GetField("_loaded", statics).SetValue(null, new bool[2]);
-        var controller = new AndroidIAPController();
-        typeof(IAPManager).GetField("_delegate", statics).SetValue(null, controller);
-        controller.OnPurchaseEnded += (Action<PurchaseStatus>)Delegate.CreateDelegate(typeof(Action<PurchaseStatus>), typeof(IAPManager).GetMethod("PurchaseHandler", statics));
-        controller.OnStartRestoring += (Action)Delegate.CreateDelegate(typeof(Action), typeof(IAPManager).GetMethod("NotifyOnStartRestoring", statics));
+        // Reflection runs a static constructor only once, so IAPManager's is called as plain code.
+        var cctor = new DynamicMethod("IAPManagerStatic", null, Type.EmptyTypes, typeof(IAPManager), true);
+        ILGenerator il = cctor.GetILGenerator();
+        il.Emit(OpCodes.Call, typeof(IAPManager).TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        cctor.Invoke(null, null);
         Game = new Driver(dataDir, segmentFile);
         Game.Net(online);
         Game.Wait(3f);

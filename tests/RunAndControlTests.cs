@@ -145,6 +145,13 @@ public class RunAndControlTests : GameTest
         Assert.Equal(1, (int)Scene.Hero.Stat.CubesDestroyed);
         Assert.True(IsOpen("Screens/HudScreen"));
         Assert.False(IsOpen("Screens/RetryScreen"));
+
+        // The third ammo pickup would have made four: the hero fires only the maximum.
+        for (int i = 0; i < 4; i++)
+        {
+            Game.Tap(900f, 300f);
+        }
+        Assert.Equal(SimpleSingelton<BalanceData>.Instance.HeroBody.MaxBullets, Scene.Hero.Stat.Fired);
     }
 
     [Fact]
