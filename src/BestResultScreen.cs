@@ -124,9 +124,10 @@ public class BestResultScreen : GameScreen
         base.WhenCloseScreen();
 
         bindata = null;
+        Destroy(heroImage.sprite);
         heroImage.sprite = null;
-        // The texture was made by this screen on show, so it is destroyed here to free it; showing
-        // again builds a new one.
+        // The sprite and texture were made by this screen on show, so they are destroyed here to
+        // free them; showing again builds new ones.
         Destroy(texHero);
         texHero = null;
     }

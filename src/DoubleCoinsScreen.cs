@@ -95,8 +95,7 @@ public class DoubleCoinsScreen : GameScreen
 
     public void ShowAdForGold()
     {
-        // Hides this screen before the ad; without internet nothing else happens, so no next
-        // screen is opened here.
+        // Hides this screen before the ad; without internet it goes straight on to the next screen.
         gameObject.SetActive(false);
         
         if (CheckInternet.FastCheckInternetConnection)
@@ -106,6 +105,10 @@ public class DoubleCoinsScreen : GameScreen
             ADManager.RewardRequested += OnRewardRequested;
             ADManager.AdDeclined += OpenNextScreen;
             ADManager.ShowAD(ADManager.RewardType.Coin);
+        }
+        else
+        {
+            OpenNextScreen();
         }
     }
 

@@ -123,9 +123,10 @@ public class GravityCoreView : MonoBehaviour {
         // The loop can end short of the last step, so the final scale is set exactly.
         Glow.transform.localScale = Vector3.one * MaxExplosionScaleGlow;
 
-        // The fade starts from GlowColor's alpha and reaches 0 after TimeHide seconds. Only the
-        // alpha of tempGlowColor is written here.
+        // The fade keeps the explosion colour, starts from GlowColor's alpha and reaches 0 after
+        // TimeHide seconds.
         float alfha = GlowColor.a;
+        tempGlowColor = ExplosionColor;
 
         BackMaterial.SetColor(NameMaterialMainColor, 
                               BackAfterColor);

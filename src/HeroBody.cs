@@ -123,6 +123,7 @@ public class HeroBody : MonoBehaviour
             _stateQuickStart = QuickStartState.Enter;
             _speed = SimpleSingelton<BalanceData>.Instance.HeroBody.QuickSpeed;
             _speed.x *= speed;
+            _quickSpeedX = _speed.x;
             cameraHero.SetActive(true);
             trail.SetActive(true);
             wind.emissionRate = 40;

@@ -85,7 +85,7 @@ public class HeroShield : MonoBehaviour
         AudioManager.Instance.Sounds.ShieldEnd.Play();
 		// The explosion collider moves to where the shield view was, then stays on for
 		// TimeExplosion.
-		this.transform.localPosition = ShieldView.transform.position;
+		this.transform.position = ShieldView.transform.position;
 		ColliderShield.enabled = true;
 		ShieldExplosioneView.SetActive(true);
 		_animator.SetTrigger(Explosion);

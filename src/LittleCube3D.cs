@@ -48,6 +48,7 @@ public class LittleCube3D : MonoBehaviour
         }
 
         _isDoNotUpdate = true;
+        _isGravity = false;
         transform.localPosition = _startPosition;
         transform.rotation = _startRotation;
         _body.velocity = Vector3.zero;

@@ -73,6 +73,7 @@ public class PokemonOpen : MonoBehaviour
 
 		surpriseHero.SetActive (false);
 		surpriseCoins.SetActive (false);
+		samsara.SetActive (true);
 
 		sunPortal.color = _isHeroSurprise? SunColorFirst : SunGiftColorFirst;
 		sunPortal.intensity = sunIntensity;

@@ -148,8 +148,10 @@ public class AfterRoundTests : GameTest
         AssertNextGift(360, "Nextgiftin6hours");
     }
 
-    [Fact]
-    public void DoubleCoinsAdAddsThreeTimesTheRoundCoins()
+    [Theory]
+    [InlineData(true, 36)]
+    [InlineData(false, 0)]
+    public void DoubleCoinsAdAddsThreeTimesTheRoundCoins_OfflineGoesOnToRetry(bool online, int reward)
     {
         // A segment of twelve coins in the hero's lane, then a cube whose spikes kill.
         var units = string.Concat(Enumerable.Range(0, 12).Select(i => Unit(4.5f + i, "Coin", "")));
@@ -163,11 +165,12 @@ public class AfterRoundTests : GameTest
         Assert.True(IsOpen("Screens/DoubleCoinsScreen"));
         Assert.Equal("12", Texts("Screens/DoubleCoinsScreen/Coins"));
 
+        Game.Net(online);
         Game.Click("Screens/DoubleCoinsScreen", "ShowAdForGold");
         Game.Wait(1f);
 
-        Assert.Equal(12 + 36, Save.Coins);
-        Assert.Equal(48, SavedFile().Coins);
+        Assert.Equal(12 + reward, Save.Coins);
+        Assert.Equal(12 + reward, SavedFile().Coins);
         Assert.True(IsOpen(Retry));
     }
 

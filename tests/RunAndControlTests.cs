@@ -128,6 +128,8 @@ public class RunAndControlTests : GameTest
             + Unit(20.5f, "Cub", "<IsUp>true</IsUp><IsDown>true</IsDown><IsLeft>true</IsLeft>") + "</Units></SegmentData>");
         Launch(segmentFile: file);
         File.Delete(file);
+        // Off the world origin, where the shield's explosion has to go to the hero in world space.
+        Game.Find("World3D").transform.position = new Vector3(0f, 0f, 5f);
         int coins = Save.Coins;
         StartRound();
         Assert.Equal(1, Ammo());
@@ -152,6 +154,7 @@ public class RunAndControlTests : GameTest
             Game.Tap(900f, 300f);
         }
         Assert.Equal(SimpleSingelton<BalanceData>.Instance.HeroBody.MaxBullets, Scene.Hero.Stat.Fired);
+        Assert.Equal(5f, Game.Find("World3D/Hero/HeroShield").transform.position.z);
     }
 
     [Fact]
