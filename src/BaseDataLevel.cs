@@ -69,9 +69,8 @@ public class BaseDataLevel : MonoBehaviour
 
     public bool isTutorialComplete
     {
-        // BestDistance is truncated before the comparison. The tutorial counts as done once the
-        // best run passes the tutorial segment's length.
-        get { return (int)_saveData.BestDistance > _tutorialSegment.SegmentData.Segment.Length; }
+        // The tutorial counts as done once the best run passes the tutorial segment's length.
+        get { return _saveData.BestDistance > _tutorialSegment.SegmentData.Segment.Length; }
     }
 
     public GeneratedLevelInfo GenerateLevel()

@@ -165,7 +165,7 @@ public class CenterPopBtn : MonoBehaviour, ILifeCycle
 
         isViewLottery = !isViewLottery;
         // The lottery needs at least 100 coins.
-        if (isViewLottery && (int) SimpleSingelton<SaveDataFile>.Instance.Data.Coins >= 100) return lotteryCenterButton;        
+        if (isViewLottery && SimpleSingelton<SaveDataFile>.Instance.Data.Coins >= 100) return lotteryCenterButton;        
 
         return null;
     }
@@ -176,7 +176,7 @@ public class CenterPopBtn : MonoBehaviour, ILifeCycle
         if (ADManager.RequestAdIfNeed(ADManager.ADType.RewardedVideo)) return null;
         // Until the player has 300 best distance and no boosts left, only the coin video is
         // offered; after that coin and boost take turns.
-        if ((int) SimpleSingelton<SaveDataFile>.Instance.Data.BestDistance >= 300 && _saveData.CountQuickStart < 1)
+        if (SimpleSingelton<SaveDataFile>.Instance.Data.BestDistance >= 300 && _saveData.CountQuickStart < 1)
         {
             isViewAd = !isViewAd;
             return isViewAd ? adQuickCenterBtn : adMoneyCenterBtn;

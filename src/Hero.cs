@@ -146,7 +146,7 @@ public class Hero : MonoBehaviour
         {
             // The multiplier depends on the best distance: 800 or more gives 3, 500 or more gives
             // 2, and anything lower stays 1.
-            int bestDistance = (int)SimpleSingelton<SaveDataFile>.Instance.Data.BestDistance;
+            int bestDistance = SimpleSingelton<SaveDataFile>.Instance.Data.BestDistance;
             if(bestDistance >= 800f)
                 speed = 3;
             else if(bestDistance >= 500f)
@@ -256,7 +256,7 @@ public class Hero : MonoBehaviour
         {
             Die();
             cube3D.SpikesGlow(true);
-            Messenger.Broadcast(GameEvents.OnChangeDistance, (int)_stat.Distance);
+            Messenger.Broadcast(GameEvents.OnChangeDistance, _stat.Distance);
         }
         else
         {

@@ -233,10 +233,10 @@ public class HeroBody : MonoBehaviour
                             Messenger.Broadcast<string>("ShowScreen", ScreensUI.BestResultScreen);
                             BestResultScreen.BeginFadeBack();
                         }
-                        else if((int)_hero.Stat.Coin >= 10 && (CheckInternet.IsConnectedToInternet
+                        else if(_hero.Stat.Coin >= 10 && (CheckInternet.IsConnectedToInternet
                             && ADManager.IsAdAvailable(ADManager.ADType.RewardedVideo)))
                         {
-                            DoubleCoinsScreen.Coins = (int)_hero.Stat.Coin;
+                            DoubleCoinsScreen.Coins = _hero.Stat.Coin;
                             Messenger.Broadcast<string>("ShowScreen", ScreensUI.DoubleCoinsScreen);
                             DoubleCoinsScreen.BeginFadeBack();
                         }

@@ -390,7 +390,7 @@ public class RootLauncher : MonoBehaviour
     private IEnumerator SendGameAnalRoundInfo(AttemptStatInfo stat)
     {
         yield return null;
-        GameAnalytics.NewResourceEvent(GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "Coin", (int)stat.Coin, "RoundItem", "RoundId");
+        GameAnalytics.NewResourceEvent(GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "Coin", stat.Coin, "RoundItem", "RoundId");
         yield return null;
         GameAnalytics.NewResourceEvent(GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "Fireball", stat.Bullet, "RoundItem", "RoundId");
         yield return null;
@@ -400,7 +400,7 @@ public class RootLauncher : MonoBehaviour
         yield return null;
         GameAnalytics.NewResourceEvent(GA_Resource.GAResourceFlowType.GAResourceFlowTypeSink, "Fireball", stat.Fired, "RoundItem", "RoundId");
         yield return null;
-        GameAnalytics.NewProgressionEvent(GA_Progression.GAProgressionStatus.GAProgressionStatusComplete, "Heroes", stat.NameHero, (int)stat.Distance);
+        GameAnalytics.NewProgressionEvent(GA_Progression.GAProgressionStatus.GAProgressionStatusComplete, "Heroes", stat.NameHero, stat.Distance);
         yield return null;
     }
 }
