@@ -80,8 +80,6 @@ public class BulletIcon : MonoBehaviour, ILifeCycle
     private IEnumerator Appearing()
     {
         float t = 0;
-
-        t = 0;
         while (t <= TimeAppear1)
         {
             rect.localScale = Easing.EaseOut(t / TimeAppear1) * deltaScale +Vector3.one;

@@ -32,8 +32,7 @@ public class FPS : MonoBehaviour
 			// Averages the per-frame rates, e.g. frames of 60 and 30 give 45, not the frame count
 			// per second.
 			int fps = (int)(accum/frames);
-			string format = string.Format("FPS {0}",fps);
-			TextField.text = format;
+			TextField.text = string.Format("FPS {0}",fps);
 
 			if (fps<10)
 				TextField.color = Color.red;

@@ -44,8 +44,7 @@ public class Optimization : MonoBehaviour
 	{
 		// Applies the saved quality through the setter, so particles must be assigned before Init
 		// runs.
-		QualityGraphicsLevel level = SimpleSingelton<SaveDataFile>.Instance.Data.Quality;
-		Quality=level;
+		Quality=SimpleSingelton<SaveDataFile>.Instance.Data.Quality;
 	}
 	
 	void SetupQuality(QualityGraphicsLevel quality)
@@ -102,10 +101,6 @@ public class Optimization : MonoBehaviour
 	/// </summary>
 	public static QualityGraphicsLevel GetQualityLevel()
 	{
-		QualityGraphicsLevel quality=QualityGraphicsLevel.High;
-		
-		quality=QualityGraphicsLevel.High;
-		
-		return quality;
+		return QualityGraphicsLevel.High;
 	}
 }

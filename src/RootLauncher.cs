@@ -276,8 +276,7 @@ public class RootLauncher : MonoBehaviour
         yield return null;
 
         GameAnalytics.NewProgressionEvent(GA_Progression.GAProgressionStatus.GAProgressionStatusStart, "Heroes", _heroesCollection.GetCurrentNameHero());
-        var sounds = SimpleSingelton<SaveDataFile>.Instance.Data.SoundsAndMusic;
-        GameAnalytics.NewProgressionEvent(GA_Progression.GAProgressionStatus.GAProgressionStatusStart, "Sound", sounds.ToString());
+        GameAnalytics.NewProgressionEvent(GA_Progression.GAProgressionStatus.GAProgressionStatusStart, "Sound", SimpleSingelton<SaveDataFile>.Instance.Data.SoundsAndMusic.ToString());
         GameAnalytics.NewProgressionEvent(GA_Progression.GAProgressionStatus.GAProgressionStatusStart, "Control", SimpleSingelton<SaveDataFile>.Instance.Data.ControlType.ToString());
         yield return StartCoroutine(_world3D.StartGame(isQuickStart));
         _screenUI.CloseScreensAll();

@@ -3,7 +3,6 @@ using System.Text;
 
 public static class TextDecorator
 {
-    static char c;
     static StringBuilder sb = new StringBuilder(256);
 
     /// <summary>
@@ -15,7 +14,7 @@ public static class TextDecorator
         sb.Length = 0;
         for (int i = 0; i < _this.Length; i++)
         {
-            c = _this[i];
+            char c = _this[i];
             sb.AppendFormat("{0} ", capitalize ? char.ToUpper(c) : c);
         }
         return sb.ToString();

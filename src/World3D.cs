@@ -31,8 +31,6 @@ public class World3D : MonoBehaviour
     {
         _isDisposed = true;
 
-        var t = Time.unscaledTime;
-
         _baseDataLevel.Init();
 
         yield return null;

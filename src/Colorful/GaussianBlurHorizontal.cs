@@ -8,7 +8,6 @@ namespace Colorful {
             // Sample step is one texel of the downscaled size. A width of 1920 at Downscaling 2
             // gives w 960 and a step of 1/960.
             int w = Mathf.FloorToInt(source.width / Downscaling);
-            int h = Mathf.FloorToInt(source.height / Downscaling);
 
             Material.SetVector("_Direction", new Vector2(1.0f / w, 0.0f));
             Graphics.Blit(source, destination, Material);

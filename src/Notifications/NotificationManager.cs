@@ -38,8 +38,7 @@ namespace Notifications
 
 		public static void CancelNotifications(Func<Notification, bool> query, int count = 1)
 		{
-			var scheduledNotifications = Notifications;
-			foreach (var notification in scheduledNotifications)
+			foreach (var notification in Notifications)
 			{
 				if (query(notification))
 				{

@@ -92,8 +92,7 @@ namespace Shop
             gameObject.transform.localScale = Vector3.one;
             rt.anchoredPosition = new Vector2(_contentElementSize.Width * i, 0);
             rt.sizeDelta = new Vector2(_contentElementSize.Width, _contentElementSize.Height);
-            var result = gameObject.GetComponent<ScrollGridCell>();
-            return result;
+            return gameObject.GetComponent<ScrollGridCell>();
         }
 
         private void Update()
@@ -194,7 +193,6 @@ namespace Shop
 
             var currentOffset = _scrollRect.horizontalNormalizedPosition;
             var nextOffset = RoundWithStep(currentOffset, percentPerElement, isKinetic ? 0 : 0);
-            var nextTime = time;
 
             HighlightSelected(true);
 
@@ -203,7 +201,7 @@ namespace Shop
             {
                 // Lerping from the current position with a rising t gives an ease-out, and t
                 // reaches 1 by the end of `time`.
-                _scrollRect.horizontalNormalizedPosition = Mathf.Lerp(_scrollRect.horizontalNormalizedPosition, nextOffset, (elapsedTime / nextTime));
+                _scrollRect.horizontalNormalizedPosition = Mathf.Lerp(_scrollRect.horizontalNormalizedPosition, nextOffset, (elapsedTime / time));
                 elapsedTime += Time.deltaTime;
                 yield return new WaitForEndOfFrame();
             }
