@@ -70,8 +70,8 @@ public class BaseDataCards : MonoBehaviour
 
         // Throws KeyNotFoundException when no card exists for this difficulty and stage. An int
         // Random.Range excludes Count.
-        var trio = _tableCards[key];
-        return trio[Random.Range(0, trio.Count)];
+        var cards = _tableCards[key];
+        return cards[Random.Range(0, cards.Count)];
     }
 
     void AddInitCard(GameObject container)

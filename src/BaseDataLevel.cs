@@ -115,24 +115,24 @@ public class BaseDataLevel : MonoBehaviour
     /// </summary>
     public List<SegmetWithCard> GetSegmentsWithCardsFromRound(StageElementOfRoundInfo stageOfRound, CardInfo.DifficultyCardType difficulty)
     {
-        int up, cJump, randomRoad;
+        int cardRetries, retries, randomRoad;
         CardInfo card = null;
         SegmentData segment = null;
 
         _segmentsWithCards.Clear();
 
         randomRoad = UnityEngine.Random.Range(0, stageOfRound.SelectedRoads.Count);
-        SegmentInfo.DifficultySegmentType difficultyCard;
+        SegmentInfo.DifficultySegmentType segmentDifficulty;
         int countRoads = stageOfRound.SelectedRoads[randomRoad];
 
         if (_lastSegment != null)
         {
-            cJump = 0;
+            retries = 0;
             // Up to 5 retries to change road count from the previous segment. If every option
             // matches, the same count stays.
-            while (countRoads == _lastSegment.Segment.CountRoads && cJump < 5)
+            while (countRoads == _lastSegment.Segment.CountRoads && retries < 5)
             {
-                cJump++;
+                retries++;
                 randomRoad = UnityEngine.Random.Range(0, stageOfRound.SelectedRoads.Count);
                 countRoads = stageOfRound.SelectedRoads[randomRoad];
             }
@@ -141,17 +141,17 @@ public class BaseDataLevel : MonoBehaviour
             _segmentsWithCards.Add(_jumpSegment);
         }
 
-        int counb = stageOfRound.CountCards;
-        for (int i = 0; i < counb; i++)
+        int countCards = stageOfRound.CountCards;
+        for (int i = 0; i < countCards; i++)
         {
             card = bdCards.GetCard(difficulty, stageOfRound.ElementStage);
 
-            up = 0;
+            cardRetries = 0;
             // Up to 5 retries to avoid the same card twice in a row. With one card under the key,
             // repeats are unavoidable.
-            while (_lastCard != null && card.ID == _lastCard.ID && up < 5)
+            while (_lastCard != null && card.ID == _lastCard.ID && cardRetries < 5)
             {
-                up++;
+                cardRetries++;
                 card = bdCards.GetCard(difficulty, stageOfRound.ElementStage);
             }
             _lastCard = card;
@@ -169,16 +169,16 @@ public class BaseDataLevel : MonoBehaviour
 
             for (int j = 0; j < count; j++)
             {
-                difficultyCard = card.Segments[j];
-                segment = bdSegments.GetSegment(SegmentInfo.ModeSegmentType.Simple, difficultyCard, countRoads);
+                segmentDifficulty = card.Segments[j];
+                segment = bdSegments.GetSegment(SegmentInfo.ModeSegmentType.Simple, segmentDifficulty, countRoads);
 
-                cJump = 0;
+                retries = 0;
                 // Same-ID retries matter mostly after a reshuffle, when the new order can start
                 // with the last segment handed out.
-                while (_lastSegment != null && segment.ID == _lastSegment.ID && cJump < 5)
+                while (_lastSegment != null && segment.ID == _lastSegment.ID && retries < 5)
                 {
-                    cJump++;
-                    segment = bdSegments.GetSegment(SegmentInfo.ModeSegmentType.Simple, difficultyCard, countRoads);
+                    retries++;
+                    segment = bdSegments.GetSegment(SegmentInfo.ModeSegmentType.Simple, segmentDifficulty, countRoads);
                 }
                 _lastSegment = segment;
 

@@ -6,7 +6,7 @@ public class BaseDataSegments : MonoBehaviour
 {
     public TextAsset[] SegmentsXML;
     private Dictionary<string, List<SegmentData>> _tableSegments;
-    private Dictionary<string, int> _tableRandomSeedSegments;
+    private Dictionary<string, int> _segmentCursors;
 
     public void Init()
     {
@@ -16,7 +16,7 @@ public class BaseDataSegments : MonoBehaviour
         int id = 0;
 
         _tableSegments = new Dictionary<string, List<SegmentData>>();
-        _tableRandomSeedSegments = new Dictionary<string, int>();
+        _segmentCursors = new Dictionary<string, int>();
 
         for (int i = 0; i < SegmentsXML.Length; i++)
         {
@@ -28,7 +28,7 @@ public class BaseDataSegments : MonoBehaviour
             if (!_tableSegments.ContainsKey(key))
             {
                 _tableSegments.Add(key, new List<SegmentData>(32));
-                _tableRandomSeedSegments.Add(key, 0);
+                _segmentCursors.Add(key, 0);
             }
             data.ID = id++;
             _tableSegments[key].Add(data);
@@ -50,16 +50,16 @@ public class BaseDataSegments : MonoBehaviour
         string key = GetKey(mode, difficulty, countRoads);
 
         // Throws KeyNotFoundException when no XML matches this mode, difficulty and road count.
-        var trio = _tableSegments[key];
-        int seed = _tableRandomSeedSegments[key];
+        var segments = _tableSegments[key];
+        int cursor = _segmentCursors[key];
         // The value is a read cursor. Every segment is used once before the list is reshuffled and
         // reread from the start.
-        if (seed >= trio.Count)
+        if (cursor >= segments.Count)
         {
-            trio.Shuffle();
-            seed = 0;
+            segments.Shuffle();
+            cursor = 0;
         }
-        _tableRandomSeedSegments[key] = seed + 1;
-        return trio[seed];
+        _segmentCursors[key] = cursor + 1;
+        return segments[cursor];
     }
 }

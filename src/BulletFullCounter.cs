@@ -12,7 +12,7 @@ public class BulletFullCounter : LifeCycleContainer {
 
     private RectTransform _rectTrans;
     private Image[] _bulletsImage;
-    private BulletIcon[] _bulletsRect;
+    private BulletIcon[] _bulletIcons;
     
     private int _maxBullets;
 
@@ -27,11 +27,11 @@ public class BulletFullCounter : LifeCycleContainer {
         // BulletIcon.
         _maxBullets = _rectTrans.childCount;
         _bulletsImage = new Image[_maxBullets];
-        _bulletsRect = new BulletIcon[_maxBullets];
+        _bulletIcons = new BulletIcon[_maxBullets];
 
         for (var i = 0; i < _maxBullets; ++i)    
         {
-            _bulletsRect[i] = _rectTrans.GetChild(i).gameObject.GetComponent<BulletIcon>();
+            _bulletIcons[i] = _rectTrans.GetChild(i).gameObject.GetComponent<BulletIcon>();
             _bulletsImage[i] = _rectTrans.GetChild(i).gameObject.GetComponent<Image>();
         }
     }
@@ -47,11 +47,11 @@ public class BulletFullCounter : LifeCycleContainer {
             else if (i >= count && (_bulletsImage[i].sprite != EmptyBullet)) _bulletsImage[i].sprite= EmptyBullet;
                     
             // Stops every blink first so only one icon blinks after the update.
-            _bulletsRect[i].DisableBlink();
+            _bulletIcons[i].DisableBlink();
         }
         i = count - 1;
         // With zero or negative count nothing blinks; a count above the icon count throws.
-        if (i >= 0) _bulletsRect[i].Blink();
+        if (i >= 0) _bulletIcons[i].Blink();
     }
 
     public override void WhenShowScreen()

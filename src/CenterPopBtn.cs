@@ -130,12 +130,12 @@ public class CenterPopBtn : MonoBehaviour, ILifeCycle
 
         // The rate prompt needs 4 heroes bought or a 300 best distance, plus at least 20 attempts
         // in total.
-        bool _isCanView = ((_saveData.CountBoughtHeroes >= 4) || (_saveData.BestDistance >= 300));
-        _isCanView &= _statData.CountTotalAttempts >= 20;        
+        bool canView = ((_saveData.CountBoughtHeroes >= 4) || (_saveData.BestDistance >= 300));
+        canView &= _statData.CountTotalAttempts >= 20;        
 
         // The flag flips on every call, so an eligible prompt shows at most every other time.
         isViewRate = !isViewRate;
-        if (_isCanView && isViewRate) return rateCenterBtn;
+        if (canView && isViewRate) return rateCenterBtn;
 
         return null;
     }

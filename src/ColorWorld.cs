@@ -116,22 +116,22 @@ public class ColorWorld : MonoBehaviour
         var newBackground = _colorsScheme[newColor].Background;
         var newParticlesBack = _colorsScheme[newColor].ParticlesBack;
 
-        var currenTransitionTick = 0f;
+        var transitionFactor = 0f;
         // The loop is inclusive so the last frame lands exactly on the new colours.
         // TransitionCountTicks must be above zero. With 4, the factor goes 0, 0.25, 0.5, 0.75, 1
         // over five frames.
         for (var i = 0; i <= TransitionCountTicks; ++i)
         {
-            currenTransitionTick = 1f * i / TransitionCountTicks;
+            transitionFactor = 1f * i / TransitionCountTicks;
 
-            cubMaterial.SetColor(MainColor, Color.Lerp(oldCub, newCub, currenTransitionTick));
-            spikeMaterialNormal.SetColor(MainColor, Color.Lerp(oldSpike, newSpike, currenTransitionTick));
+            cubMaterial.SetColor(MainColor, Color.Lerp(oldCub, newCub, transitionFactor));
+            spikeMaterialNormal.SetColor(MainColor, Color.Lerp(oldSpike, newSpike, transitionFactor));
             // Both spike materials share the Spike colour. Only the glow material carries the
             // blink colour.
-            spikeMaterialGlow.SetColor(MainColor, Color.Lerp(oldSpike, newSpike, currenTransitionTick));
-            spikeMaterialGlow.SetColor("_BlinkColor", Color.Lerp(oldSpikeBlink, newSpikeBlink, currenTransitionTick));
-            backgroundMaterial.SetColor(MainColor, Color.Lerp(oldBackground, newBackground, currenTransitionTick));
-            particlesBackMaterial.SetColor(MainColor, Color.Lerp(oldParticlesBack, newParticlesBack, currenTransitionTick));
+            spikeMaterialGlow.SetColor(MainColor, Color.Lerp(oldSpike, newSpike, transitionFactor));
+            spikeMaterialGlow.SetColor("_BlinkColor", Color.Lerp(oldSpikeBlink, newSpikeBlink, transitionFactor));
+            backgroundMaterial.SetColor(MainColor, Color.Lerp(oldBackground, newBackground, transitionFactor));
+            particlesBackMaterial.SetColor(MainColor, Color.Lerp(oldParticlesBack, newParticlesBack, transitionFactor));
 
             yield return null;
         }

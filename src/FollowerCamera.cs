@@ -10,7 +10,7 @@ public class FollowerCamera : MonoBehaviour
     private bool _isShake;
     private float _shakeDuration;
     private float _shakeAmount;
-    private float _shakeStartTime;
+    private float _shakeStartDuration;
 
     private bool _isChangeViewRoads; // для плавного перехода на новый вид при изменении дорог
     private float _changeViewTime;
@@ -90,7 +90,7 @@ public class FollowerCamera : MonoBehaviour
         _isShake = true;
         // The starting duration is kept so ShakeFactor can scale against it as the remaining time
         // counts down.
-        _shakeStartTime = duration;
+        _shakeStartDuration = duration;
         _shakeDuration = duration;
     }
 
@@ -122,10 +122,10 @@ public class FollowerCamera : MonoBehaviour
         _isHeroDied = true;
 
         Vector3 newPosition = transform.localPosition;
-        float offsetX = 3f;
+        float offsetZ = 3f;
         _targetPositionWhenHeroDied = heroPosition;
         // Places the target 3 units back along z from where the hero died.
-        _targetPositionWhenHeroDied.z -= offsetX;
+        _targetPositionWhenHeroDied.z -= offsetZ;
 
         _changeViewSpeed = Vector3.Distance(newPosition, _targetPositionWhenHeroDied) / _changeViewDeadDuration;
     }
@@ -174,7 +174,7 @@ public class FollowerCamera : MonoBehaviour
     private float ShakeFactor
     {
         get {
-            float result = _shakeDuration / _shakeStartTime * 2;
+            float result = _shakeDuration / _shakeStartDuration * 2;
             if (result > 1) {
                 result = 2 - result;
             }

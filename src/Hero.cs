@@ -305,9 +305,9 @@ public class Hero : MonoBehaviour
         AudioManager.Instance.Sounds.ShootTake.Play();
     }
 
-    public void OnHeroGotoNewTargetY(float _newTargetY)
+    public void OnHeroGotoNewTargetY(float newTargetY)
     {
-        _heroBody.TargetRoadY = _newTargetY;
+        _heroBody.TargetRoadY = newTargetY;
     }
     #endregion
 }

@@ -424,9 +424,9 @@ public class HeroInputDetector : MonoBehaviour
 	/// <summary>
 	/// The direction is +1 for up and -1 for down. HeroMover adds it to its lane index.
 	/// </summary>
-	void Move(int directionX)
+	void Move(int directionY)
 	{
         AudioManager.Instance.Sounds.Turning.Play();
-        Messenger.Broadcast(GameEvents.OnHitMove, directionX);
+        Messenger.Broadcast(GameEvents.OnHitMove, directionY);
 	}
 }

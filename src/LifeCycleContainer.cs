@@ -13,13 +13,13 @@ public class LifeCycleContainer : MonoBehaviour, ILifeCycle {
     public virtual void Init()
     {
         _lifeElements = new List<ILifeCycle>(transform.childCount);
-        ILifeCycle ltmp;
+        ILifeCycle lifeElement;
         for (int i = 0; i < transform.childCount; i++)
         {
-            ltmp = transform.GetChild(i).gameObject.GetComponent<ILifeCycle>();
-            if (ltmp != null)
+            lifeElement = transform.GetChild(i).gameObject.GetComponent<ILifeCycle>();
+            if (lifeElement != null)
             {
-                _lifeElements.Add(ltmp);
+                _lifeElements.Add(lifeElement);
             }
         }
 

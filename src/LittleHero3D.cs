@@ -43,9 +43,9 @@ public class LittleHero3D : MonoBehaviour
 	{
 		gameObject.GetComponent<MeshRenderer>().sharedMaterial = disolveMaterial;
 
-		var thisDParticles = GameObject.Instantiate(disolveParticles);
-		thisDParticles.transform.SetParent(gameObject.transform);
-		thisDParticles.transform.localPosition = Vector3.zero;
+		var particles = GameObject.Instantiate(disolveParticles);
+		particles.transform.SetParent(gameObject.transform);
+		particles.transform.localPosition = Vector3.zero;
 	}
 
 	/// <summary>

@@ -19,14 +19,14 @@ public class PressBtn : MonoBehaviour, ILifeCycle
     private Color _fadeColor;
 
     /// <summary>
-    /// _startPos is a fraction of ScreensUI.ScreenRect; e.g. (0.165, 0.25) on a 1000x600 rect at
+    /// anchor is a fraction of ScreensUI.ScreenRect; e.g. (0.165, 0.25) on a 1000x600 rect at
     /// origin (0,0) lands at (165, 150).
     /// </summary>
-    protected void SetPositionFromAnchor(Vector2 _startPos)
+    protected void SetPositionFromAnchor(Vector2 anchor)
     {
         var pos = _rectTrans.localPosition;
-        pos.x = _startPos.x * ScreensUI.ScreenRect.width + ScreensUI.ScreenRect.x;
-        pos.y = _startPos.y * ScreensUI.ScreenRect.height + ScreensUI.ScreenRect.y;
+        pos.x = anchor.x * ScreensUI.ScreenRect.width + ScreensUI.ScreenRect.x;
+        pos.y = anchor.y * ScreensUI.ScreenRect.height + ScreensUI.ScreenRect.y;
         _rectTrans.localPosition = pos;
     }
     public virtual void Init()

@@ -32,13 +32,13 @@ public class WindStart:MonoBehaviour
 	{
 		SetForceAll (MaxForce);
 		float delta = MaxForce - MinForce;
-		var i = 0f;
-		while (i <= TimeBlow) {
-			SetForceAll (MaxForce - delta * Utils.Easing.EaseIn(i / TimeBlow, Utils.EasingType.Sine));
+		var t = 0f;
+		while (t <= TimeBlow) {
+			SetForceAll (MaxForce - delta * Utils.Easing.EaseIn(t / TimeBlow, Utils.EasingType.Sine));
 
 			yield return null;
 
-			i += Time.deltaTime;
+			t += Time.deltaTime;
 		}
 		SetForceAll (MinForce);
 	}

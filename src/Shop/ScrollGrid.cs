@@ -79,20 +79,20 @@ namespace Shop
 
         private ScrollGridCell InstantinateCellAtIndex(int i)
         {
-            var gameObject = Instantiate(_contentElementTransform.gameObject);
-            var rt = gameObject.GetComponent<RectTransform>();
+            var cellObject = Instantiate(_contentElementTransform.gameObject);
+            var rt = cellObject.GetComponent<RectTransform>();
 
-            gameObject.transform.SetParent(_contentTransform.transform);
+            cellObject.transform.SetParent(_contentTransform.transform);
             // Anchors and pivot at the bottom-left make anchoredPosition the left edge, so slot i
             // sits at i cell widths.
             rt.anchorMax = Vector2.zero;
             rt.anchorMin = Vector2.zero;
             rt.pivot = Vector2.zero;
 
-            gameObject.transform.localScale = Vector3.one;
+            cellObject.transform.localScale = Vector3.one;
             rt.anchoredPosition = new Vector2(_contentElementSize.Width * i, 0);
             rt.sizeDelta = new Vector2(_contentElementSize.Width, _contentElementSize.Height);
-            return gameObject.GetComponent<ScrollGridCell>();
+            return cellObject.GetComponent<ScrollGridCell>();
         }
 
         private void Update()
