@@ -10,7 +10,7 @@ public class GuideHor : SmartMoveBtn {
         base.Init();
 
         var sizeRect = _rectTrans.sizeDelta;
-        sizeRect.x = 0.33f*ScreensUI.ScreenRect.width;
+        sizeRect.x = HeroInputDetector.MoveAndFireButtonsAnchor*ScreensUI.ScreenRect.width;
         sizeRect.y = 3;
         _rectTrans.sizeDelta = sizeRect;
 

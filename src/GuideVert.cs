@@ -7,7 +7,7 @@ public class GuideVert : SmartMoveBtn {
 
     public override void Init()
     {
-        _startPos = new UnityEngine.Vector2(0.33f, 0.5f);
+        _startPos = new UnityEngine.Vector2(HeroInputDetector.MoveAndFireButtonsAnchor, 0.5f);
         base.Init();
 
         SetPositionFromAnchor(_startPos);

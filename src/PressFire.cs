@@ -13,7 +13,7 @@ public class PressFire : PressBtn
 
         // Centre of the right 67% of the screen: e.g. width 1000 gives 330 + 335 = 665 from the
         // rect's x.
-        pos.x = (screenRect.width * 0.33f) + ((screenRect.width - screenRect.width * 0.33f)*0.5f) + screenRect.x;
+        pos.x = (screenRect.width * HeroInputDetector.MoveAndFireButtonsAnchor) + ((screenRect.width - screenRect.width * HeroInputDetector.MoveAndFireButtonsAnchor)*0.5f) + screenRect.x;
         pos.y = screenRect.height * 0.5f + screenRect.y;
         trans.localPosition = pos;
     }
